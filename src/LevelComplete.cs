@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class LevelComplete : MonoBehaviour
+{
+    public static LevelComplete Instance;
+    int i, j;
+    // Use this for initialization
+    void Start()
+    {
+        Instance = this;
+        // Defaults to 1, so level 1 counts as unlocked before any progress is saved.
+        i = PlayerPrefs.GetInt("BussLevelCompleted", 1);
+        j = PlayerPrefs.GetInt("Level");
+
+    }
+
+    void OnTriggerStay(Collider col)
+    {
+
+    }
+
+    public void LevelCompleteFunc()
+    {
+        // Progress advances only when the finished level is the highest unlocked one, so replaying
+        // an earlier level unlocks nothing.
+        if (j == i)
+            PlayerPrefs.SetInt("BussLevelCompleted", j += 1);
+        
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelIconController : MonoBehaviour
+{
+    public static bool once;
+    public static bool OnlyOnce = true;
+    public int level;
+    int n, m;
+    // Use this for initialization
+    void Start()
+    {
+        once = false;
+        // n is read only while OnlyOnce is true; if it is false, n stays 0 and every button with
+        // level 1 or more is disabled.
+        if (OnlyOnce)
+            n = PlayerPrefs.GetInt("BussLevelCompleted", 1);
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Runs every frame, so a button's enabled state follows n for as long as the icon exists.
+        if (level <= n)
+        {
+            GetComponent<Button>().enabled = true;
+            if (transform.childCount > 0)
+            {
+                // Assumes at least eight children whenever any exist; index 7 is the object hidden
+                // on unlocked levels.
+                transform.GetChild(7).gameObject.SetActive(false);
+            }
+            // The returned value is not used, so this line changes nothing.
+            PlayerPrefs.GetInt("CurrentLevel", n + 1);
+        }
+        else GetComponent<Button>().enabled = false;
+    }
+}
