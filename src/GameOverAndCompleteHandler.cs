@@ -156,8 +156,8 @@ public class GameOverAndCompleteHandler : MonoBehaviour
         dropPassenger_Indicator.SetActive(false);
         pick_Image.SetActive(false);
         levelManagerAudioSource.GetComponent<AudioSource>().enabled = false;
-        // Time over shows the same game-over panel; the TimeOver field is not switched here.
-        gameOver.SetActive(true);
+        // Time over shows its own panel rather than the game-over one.
+        TimeOver.SetActive(true);
     }
 
     public void PauseFunc()

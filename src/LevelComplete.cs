@@ -16,7 +16,12 @@ public class LevelComplete : MonoBehaviour
 
     void OnTriggerStay(Collider col)
     {
-
+        // The level is complete once the bus stands in the finish trigger in parking.
+        if (GameOverAndCompleteHandler.Instance.parkingPoint)
+        {
+            GameOverAndCompleteHandler.Instance.LevelCompleteFunc();
+            LevelCompleteFunc();
+        }
     }
 
     public void LevelCompleteFunc()

@@ -110,7 +110,42 @@ public class GameTests
         Assert.Equal(0, Timer2.Instance.clock.fillAmount);
         Assert.True(Hidden(H.pause, H.timerBar, H.gas, H.dropPassenger_Indicator));
         Assert.False(H.levelManagerAudioSource.GetComponent<AudioSource>().enabled);
-        Assert.True(H.gameOver.activeSelf);
+        Assert.True(H.TimeOver.activeSelf);
+        Assert.False(H.gameOver.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(1, 1)]
+    [InlineData(3, 2)]
+    [InlineData(10, 3)]
+    public void ParkedAtTheFinishCompletesTheLevelWithStarsAndUnlocksTheNext(int seconds, int stars)
+    {
+        Play("set Level 2", "set BussLevelCompleted 2", "load Level2", $"wait {seconds}", "GearPanelFunc 1", "park", "wait 1", "park");
+        Assert.Equal(stars, PlayerPrefs.GetInt("LevelKey2"));
+        Assert.True(H.levelComplete.activeSelf);
+        Assert.True(Hidden(H.pause, H.timerBar, Child(H.rightArrow, 0), H.gas, H.levelsIconText));
+        Assert.False(H.levelManagerAudioSource.GetComponent<AudioSource>().enabled);
+        Assert.Equal(3, PlayerPrefs.GetInt("BussLevelCompleted"));
+    }
+
+    [Fact]
+    public void ReplayingAnEarlierLevelUnlocksNothing()
+    {
+        Play("set Level 1", "set BussLevelCompleted 2", "load Level1", "GearPanelFunc 1", "park");
+        Assert.True(H.levelComplete.activeSelf);
+        Assert.Equal(2, PlayerPrefs.GetInt("BussLevelCompleted"));
+    }
+
+    [Theory]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void AtTheFinishOutOfParkingNothingHappens(int gear)
+    {
+        Play("set Level 1", "load Level1", "GearPanelFunc 1", $"GearPanelFunc {gear}", "park");
+        Assert.False(H.levelComplete.activeSelf);
+        Assert.True(H.timerBar.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("LevelKey1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("BussLevelCompleted"));
     }
 
     [Fact]
