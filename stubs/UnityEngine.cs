@@ -87,7 +87,7 @@ namespace UnityEngine
         static readonly Dictionary<string, object> saved = new();
         public static int GetInt(string key, int defaultValue = 0) => saved.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => saved[key] = value;
-        public static string GetString(string key, string defaultValue = "") => saved.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static string GetString(string key) => saved.TryGetValue(key, out var v) && v is string s ? s : "";
         public static void SetString(string key, string value) => saved[key] = value;
         public static void DeleteAll() => saved.Clear();
     }
