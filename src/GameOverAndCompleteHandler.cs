@@ -80,9 +80,9 @@ public class GameOverAndCompleteHandler : MonoBehaviour
 		 */
         if (Timer2.Instance.clock.fillAmount > 0.98)
         {
-            // Fill starts at 1 and drops as time runs, so a higher fill gives fewer stars: fill
-            // 0.99 gives 1 star, 0.97 gives 2, 0.90 gives 3.
-            stars = 1;
+            // Fill starts at 1 and drops as time runs, so a higher fill gives more stars: fill
+            // 0.99 gives 3 stars, 0.97 gives 2, 0.90 gives 1.
+            stars = 3;
         }
         else if (Timer2.Instance.clock.fillAmount < 0.98 && Timer2.Instance.clock.fillAmount > 0.95)
         {
@@ -92,7 +92,7 @@ public class GameOverAndCompleteHandler : MonoBehaviour
         }
         else if (Timer2.Instance.clock.fillAmount < 0.95)
         {
-            stars = 3;
+            stars = 1;
         }
 
         // The key is "LevelKey" followed by the level number, for example "LevelKey3" for level 3;

@@ -115,9 +115,9 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData(1, 1)]
+    [InlineData(1, 3)]
     [InlineData(3, 2)]
-    [InlineData(10, 3)]
+    [InlineData(10, 1)]
     public void ParkedAtTheFinishCompletesTheLevelWithStarsAndUnlocksTheNext(int seconds, int stars)
     {
         Play("set Level 2", "set BussLevelCompleted 2", "load Level2", $"wait {seconds}", "GearPanelFunc 1", "park", "wait 1", "park");
