@@ -19,7 +19,7 @@ public class GameOverAndCompleteHandler : MonoBehaviour
     public static GameOverAndCompleteHandler Instance;
     int stars;
     LevelManager TempL;
-    int n;
+    int level;
     // Use this for initialization
     void Start()
     {
@@ -30,7 +30,7 @@ public class GameOverAndCompleteHandler : MonoBehaviour
         parkingPoint = false;
         // The level number is read once here, so the star key written on completion uses the level
         // that was current when the scene started.
-        n = PlayerPrefs.GetInt("Level");
+        level = PlayerPrefs.GetInt("Level");
 
     }
 
@@ -97,8 +97,7 @@ public class GameOverAndCompleteHandler : MonoBehaviour
 
         // The key is "LevelKey" followed by the level number, for example "LevelKey3" for level 3;
         // a replay overwrites the earlier rating even if it is lower.
-        string a = "LevelKey" + n;
-        PlayerPrefs.SetInt(a, stars);
+        PlayerPrefs.SetInt("LevelKey" + level, stars);
 
         levelComplete.SetActive(true);
     }
@@ -235,13 +234,10 @@ public class GameOverAndCompleteHandler : MonoBehaviour
     }
 
 
-    /// <summary>
-    /// The parameter n hides the field n inside this method.
-    /// </summary>
-    public void GearPanelFunc(int n)
+    public void GearPanelFunc(int gear)
     {
         //1 for Parking, 2 for Neutral, 3 for Drive
-        if (n == 1)
+        if (gear == 1)
         {
             parkingPoint = true;
             // Children 3, 4 and 5 of the gear panel are the parking, neutral and drive highlights,
@@ -255,7 +251,7 @@ public class GameOverAndCompleteHandler : MonoBehaviour
             brake.GetComponent<RCC_UIController>().enabled = false;
 
         }
-        else if (n == 2)
+        else if (gear == 2)
         {
             gearPanel.gameObject.transform.GetChild(5).gameObject.SetActive(false);
             gearPanel.gameObject.transform.GetChild(4).gameObject.SetActive(true);
@@ -264,7 +260,7 @@ public class GameOverAndCompleteHandler : MonoBehaviour
             gas.GetComponent<RCC_UIController>().enabled = false;
             brake.GetComponent<RCC_UIController>().enabled = false;
         }
-        else if (n == 3)
+        else if (gear == 3)
         {
             gearPanel.gameObject.transform.GetChild(5).gameObject.SetActive(true);
             gearPanel.gameObject.transform.GetChild(4).gameObject.SetActive(false);
