@@ -3,14 +3,14 @@ using UnityEngine;
 public class LevelComplete : MonoBehaviour
 {
     public static LevelComplete Instance;
-    int i, j;
+    int unlockedLevel, level;
     // Use this for initialization
     void Start()
     {
         Instance = this;
         // Defaults to 1, so level 1 counts as unlocked before any progress is saved.
-        i = PlayerPrefs.GetInt("BussLevelCompleted", 1);
-        j = PlayerPrefs.GetInt("Level");
+        unlockedLevel = PlayerPrefs.GetInt("BussLevelCompleted", 1);
+        level = PlayerPrefs.GetInt("Level");
 
     }
 
@@ -28,8 +28,8 @@ public class LevelComplete : MonoBehaviour
     {
         // Progress advances only when the finished level is the highest unlocked one, so replaying
         // an earlier level unlocks nothing.
-        if (j == i)
-            PlayerPrefs.SetInt("BussLevelCompleted", j += 1);
+        if (level == unlockedLevel)
+            PlayerPrefs.SetInt("BussLevelCompleted", level += 1);
         
     }
 }

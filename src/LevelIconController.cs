@@ -6,23 +6,24 @@ public class LevelIconController : MonoBehaviour
     public static bool once;
     public static bool OnlyOnce = true;
     public int level;
-    int n, m;
+    int unlockedLevel, m;
     // Use this for initialization
     void Start()
     {
         once = false;
-        // n is read only while OnlyOnce is true; if it is false, n stays 0 and every button with
-        // level 1 or more is disabled.
+        // unlockedLevel is read only while OnlyOnce is true; if it is false, it stays 0 and every
+        // button with level 1 or more is disabled.
         if (OnlyOnce)
-            n = PlayerPrefs.GetInt("BussLevelCompleted", 1);
+            unlockedLevel = PlayerPrefs.GetInt("BussLevelCompleted", 1);
 
     }
 
     // Update is called once per frame
     void Update()
     {
-        // Runs every frame, so a button's enabled state follows n for as long as the icon exists.
-        if (level <= n)
+        // Runs every frame, so a button's enabled state follows unlockedLevel for as long as the
+        // icon exists.
+        if (level <= unlockedLevel)
         {
             GetComponent<Button>().enabled = true;
             if (transform.childCount > 0)
@@ -32,7 +33,7 @@ public class LevelIconController : MonoBehaviour
                 transform.GetChild(7).gameObject.SetActive(false);
             }
             // The returned value is not used, so this line changes nothing.
-            PlayerPrefs.GetInt("CurrentLevel", n + 1);
+            PlayerPrefs.GetInt("CurrentLevel", unlockedLevel + 1);
         }
         else GetComponent<Button>().enabled = false;
     }
